@@ -1,0 +1,78 @@
+using OBVATO.Services;
+using Xamarin.Forms;
+using System.Threading.Tasks;
+using ZXing.Net.Mobile.Forms;
+using System;
+using OBVATO.Resources;
+using ZXing;
+
+[assembly: Dependency(typeof(DroidScanner))]
+public class DroidScanner : IScanner
+{
+    ZXingScannerPage scanPage;
+    private readonly ILogger _logger;
+    private readonly INavigationService _navi;
+    public DroidScanner(ILogger logger, INavigationService navi)
+    {
+        _logger = logger;
+        _navi = navi;
+    }
+
+    /// <summary>
+    /// Opens a ZXing scanner page and completes with the first barcode text read.
+    /// </summary>
+    public Task<string> Scan()
+    {
+        var tcs = new TaskCompletionSource<string>();
+
+        var MyOverlay = new ZXingDefaultOverlay
+        {
+            TopText = AppResources.LblTopTextBarcode + "\n" + 
+                      AppResources.Lbl2ndTopTextBarcode,
+            BottomText = AppResources.LblBottomTextBarcode
+        };
+        StackLayout myFlash = new StackLayout
+        {
+            Padding = new Thickness(0, 5, 0, 0),
+            HorizontalOptions = LayoutOptions.Center,
+            VerticalOptions = LayoutOptions.FillAndExpand
+        };
+        Button b = new Button { Text = AppResources.BtnFlashlight };
+        // Torch is toggled on the page assigned below; the button is only reachable once that page
+        // is shown.
+        b.Clicked += (object s, EventArgs a) => scanPage.ToggleTorch();
+        myFlash.Children.Add(b);
+        myFlash.Children.Add(MyOverlay);
+
+        _logger.Info("Starting the barcode scanner.");
+        try
+        {
+            scanPage = new ZXingScannerPage(null, myFlash);
+            scanPage.OnScanResult += (result) =>
+                                     {
+                                         // Stops scanning first so further results do not call
+                                         // SetResult again, which would throw.
+                                         scanPage.IsScanning = false;
+
+                                         // Scan results arrive off the UI thread; navigation must
+                                         // run on the main thread.
+                                         Device.BeginInvokeOnMainThread(() =>
+                                                                        {
+                                                                            _navi.PopAsync();
+                                                                            tcs.SetResult(result.Text);
+                                                                        });
+                                     };
+
+            // Not awaited, so push failures do not reach the catch; backing out of the page leaves
+            // the task uncompleted.
+            _navi.PushAsync(scanPage);
+
+        }
+        catch (Exception)
+        {
+            _logger.Info("User hit back.");
+            tcs.SetResult("");
+        }
+        return tcs.Task;
+    }
+}

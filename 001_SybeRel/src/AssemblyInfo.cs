@@ -19,6 +19,9 @@ using System.Runtime.InteropServices;
 // COM, set the ComVisible attribute to true on that type.
 [assembly: ComVisible(false)]
 
+// The tests reach the internal classes that don't touch App at run time.
+[assembly: InternalsVisibleTo("SybeRel.Tests")]
+
 // Version information for an assembly consists of the following four values:
 //
 //      Major Version

@@ -194,7 +194,7 @@ namespace SybeRel
 				return; 
 			}
 
-            if (!App.IsProductInstalled(productCode))
+            if (App.IsProductInstalled(productCode))
             {
 
                 Logging.Log("Doing uninstall: " + productCode);

@@ -46,7 +46,7 @@ namespace SybeRel
 
             btnInstall.Content=Globals.i18n.GetText(I18NItems.NextButton);
 
-            lblLanguage.Content=Globals.i18n.GetText(I18NItems.PleaseSelectLanguage);
+            lblLanguage.Content=Globals.i18n.GetText(I18NItems.PleaseSelectSecondaryLanguage);
 
             btnPrevious.Content=Globals.i18n.GetText(I18NItems.BackButton);
 

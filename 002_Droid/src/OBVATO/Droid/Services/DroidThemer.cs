@@ -31,7 +31,7 @@ namespace OBVATO.Droid.Services
                 case Device.Android:
                     // Android Actions
 
-                    switch (THEME_ID)
+                    switch (App.THEME_ID)
                     {
                         case "1":
                             App.ColorlblDefault = Color.White;

@@ -1,0 +1,7 @@
+namespace OBVATO.Services
+{
+    public interface ILogOutService
+    {
+        void LogOut();
+    }
+}

@@ -1,0 +1,7 @@
+namespace OBVATO.Services
+{
+    public interface IProgressDialog
+    {
+        void ProgressDialogExecute(string title, string message, bool status);
+    }
+}

@@ -1,0 +1,16 @@
+using Xamarin.Forms;
+
+namespace OBVATO.Services
+{
+    public interface IThemer
+    {
+        string THEME_ID { get; set; }
+        Color AccentColor { get; }
+        string LblScale { get; }
+        string BackGroundImage { get; }
+        string BtnGoToLogin { get; }
+        string BtnLogin { get; }
+        string Logo { get; }
+        string IconExit { get; }
+    }
+}

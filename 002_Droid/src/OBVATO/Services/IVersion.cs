@@ -1,0 +1,7 @@
+namespace OBVATO.Services
+{
+    public interface IVersion
+    {
+        string VersionName { get; }
+    }
+}

@@ -90,7 +90,11 @@ namespace Android.App
                 }
                 if (!PackageManager.InstalledApps.Any(app => app.Takes(target)))
                 {
-                    ((Activity)caller).OnActivityResult(requestCode, Result.Canceled, null);
+                    // Nothing to choose: the user can only dismiss the chooser.
+                    if (requestCode >= 0)
+                    {
+                        ((Activity)caller).OnActivityResult(requestCode, Result.Canceled, null);
+                    }
                     return null;
                 }
                 intent = target;

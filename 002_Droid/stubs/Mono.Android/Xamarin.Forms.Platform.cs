@@ -69,8 +69,11 @@ namespace Xamarin.Forms.Platform.Android
 {
     public class FormsAppCompatActivity : global::Android.App.Activity
     {
-        public Application Application { get; private set; }
-
-        protected void LoadApplication(Application application) => Application = application;
+        /// <summary>
+        /// The application is already Application.Current; its pages are not drawn here.
+        /// </summary>
+        protected void LoadApplication(Application application)
+        {
+        }
     }
 }

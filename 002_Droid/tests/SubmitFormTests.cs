@@ -16,7 +16,7 @@ using Xunit;
 
 public class SubmitFormTests : AppTest
 {
-    private readonly ISubmitForm form = DependencyService.Get<ISubmitForm>();
+    private ISubmitForm form => DependencyService.Get<ISubmitForm>();
 
     private async Task<Java.IO.File> Screenshot() => await form.StoreScreenShot(await form.CaptureScreenshot());
 

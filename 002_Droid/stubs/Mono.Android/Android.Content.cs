@@ -163,8 +163,6 @@ namespace Android.Content.PM
 
     public class PackageInfo
     {
-        public string PackageName { get; set; }
-
         public string VersionName { get; set; }
     }
 
@@ -223,7 +221,7 @@ namespace Android.Content.PM
             XElement manifest = Application.Manifest.Root;
             if (manifest.Attribute("package").Value == packageName)
             {
-                return new PackageInfo { PackageName = packageName, VersionName = (string)manifest.Attribute(Application.AndroidNs + "versionName") };
+                return new PackageInfo { VersionName = (string)manifest.Attribute(Application.AndroidNs + "versionName") };
             }
             throw new Java.Lang.Exception("NameNotFoundException: " + packageName);
         }

@@ -20,10 +20,10 @@ public class PackageTests : IDisposable
     [Fact]
     public void FolderIsReadIntoOneLanguageSetPerPrimaryCode()
     {
-        Msi("ClaroRead-ENGB-1.0.msi");
-        Msi("ClaroRead-FR-1.0.msi");
-        Msi("ClaroRead-FR_DE-1.0.msi");
-        File.WriteAllText(Path.Combine(folder, "ClaroRead.msi"), "");
+        Msi("Reader-ENGB-1.0.msi");
+        Msi("Reader-FR-1.0.msi");
+        Msi("Reader-FR_DE-1.0.msi");
+        File.WriteAllText(Path.Combine(folder, "Reader.msi"), "");
         File.WriteAllText(Path.Combine(folder, "readme.txt"), "");
 
         Installers installers = Installers.FromFolder(folder);
@@ -32,7 +32,7 @@ public class PackageTests : IDisposable
         Assert.Equal(new[] { "ENGB", "FR" }, sets.Select(s => s.PrimaryLanguageCode));
         Assert.Equal("English (UK)", sets[0].ToString());
         Assert.Equal(new[] { "", "DE" }, sets[1].InstallerFiles.Select(f => f.SecondLanguageCode));
-        Assert.Equal("TalsatecRead Standard", installers.InstallationName);
+        Assert.Equal("Reader", installers.InstallationName);
     }
 
     [Fact]
@@ -48,7 +48,7 @@ public class PackageTests : IDisposable
         MSIFile other = Msi("MyTool-de-3.msi");
         Assert.Equal("DE", other.LanguageCode);
         Assert.Equal("MyTool", other.ProductName);
-        Assert.True(Msi("ClaroReadPro-EN-1.msi").IsTalsatecRead);
+        Assert.True(Msi("WordReadPlus-EN-1.msi").IsTalsatecRead);
     }
 
     [Fact]
@@ -91,7 +91,7 @@ public class PackageTests : IDisposable
     [Fact]
     public void SetupXmlActionsFollowTheChosenPackage()
     {
-        MSIFile chosen = Msi("ClaroRead-ENGB-1.0.msi");
+        MSIFile chosen = Msi("Reader-ENGB-1.0.msi");
         File.WriteAllText(Path.Combine(folder, "setup.xml"),
             "<setup><action type=\"UninstallMSI\" name=\"Old reader\">{1234}</action>" +
             "<action type=\"MSIBasic\" name=\"Voices\">voices.msi</action>" +
@@ -101,7 +101,7 @@ public class PackageTests : IDisposable
 
         Assert.Equal(new[] { InstallActionType.MSIPassive, InstallActionType.UninstallMSI, InstallActionType.MSIBasic, InstallActionType.OpenURL }, actions.Select(a => a.Type));
         Assert.Equal(new[] { chosen.Path, "{1234}", Path.Combine(folder, "voices.msi"), "http://localhost/register" }, actions.Select(a => a.CommandLine));
-        Assert.Equal(new[] { "TalsatecRead Standard", "Old reader", "Voices", "Register" }, actions.Select(a => a.DisplayName));
+        Assert.Equal(new[] { "Reader", "Old reader", "Voices", "Register" }, actions.Select(a => a.DisplayName));
 
         File.Delete(Path.Combine(folder, "setup.xml"));
         Assert.Single(InstallAction.ListFor(chosen, folder));

@@ -4,7 +4,6 @@ namespace OBVATO.Services
 {
     public interface IThemer
     {
-        string THEME_ID { get; set; }
         Color AccentColor { get; }
         string LblScale { get; }
         string BackGroundImage { get; }

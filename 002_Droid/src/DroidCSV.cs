@@ -47,13 +47,13 @@ public class DroidCSV : ICSV
         }
         catch (System.UnauthorizedAccessException ex)
         {
-            _logger.Error(Android.Util.LogPriority.Error.ToString(), "-------------------" + ex.Message.ToString());
-            return null;
+            _logger.Error(Android.Util.LogPriority.Error.ToString() + "-------------------" + ex.Message.ToString());
+            return Task.FromResult<Java.IO.File>(null);
         }
         catch (Java.Lang.Exception ex)
         {
-            _logger.Error(Android.Util.LogPriority.Error.ToString(), "-------------------" + ex.Message.ToString());
-            return null;
+            _logger.Error(Android.Util.LogPriority.Error.ToString() + "-------------------" + ex.Message.ToString());
+            return Task.FromResult<Java.IO.File>(null);
         }
     }
 }

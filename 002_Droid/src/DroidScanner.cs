@@ -63,8 +63,11 @@ public class DroidScanner : IScanner
                                                                         });
                                      };
 
-            // Not awaited, so push failures do not reach the catch; backing out of the page leaves
-            // the task uncompleted.
+            // Backing out of the page completes the task with "", as the catch below does. Posted,
+            // so that a scan result's own pop sets its text first.
+            scanPage.Disappearing += (s, a) => Device.BeginInvokeOnMainThread(() => tcs.TrySetResult(""));
+
+            // Not awaited, so push failures do not reach the catch.
             _navi.PushAsync(scanPage);
 
         }

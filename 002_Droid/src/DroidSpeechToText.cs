@@ -40,8 +40,7 @@ public class DroidSpeechToText : ISpeechToText
                 return;
             }
             var matches = data.GetStringArrayListExtra(RecognizerIntent.ExtraResults);
-            // With no matches the task is never completed, so the awaiting caller waits
-            // indefinitely.
+            // With no matches the task completes with an empty string below, as on cancel.
             if (matches.Count != 0)
             {
                 string textInput = matches[0];
@@ -53,6 +52,7 @@ public class DroidSpeechToText : ISpeechToText
 
                 Complete.TrySetResult(textInput);
             }
+            Complete.TrySetResult("");
         }
     }
     public DroidSpeechToText()

@@ -77,8 +77,8 @@ public class DroidSubmitForm : ISubmitForm
     }
 
     /// <summary>
-    /// Saves the bitmap as PNG under OBVATO/Screenshot/yyyyMMdd_HHmmss.png; returns null on
-    /// access errors.
+    /// Saves the bitmap as PNG under OBVATO/Screenshot/yyyyMMdd_HHmmss.png; the task gives null
+    /// on access errors.
     /// </summary>
     public Task<Java.IO.File> StoreScreenShot(Bitmap picture)
     {
@@ -95,8 +95,7 @@ public class DroidSubmitForm : ISubmitForm
 
             Java.IO.File file = new Java.IO.File(extPath);
 
-            // OpenOrCreate does not truncate, so an existing longer file keeps trailing bytes.
-            using (var stream = new System.IO.FileStream(extPath, System.IO.FileMode.OpenOrCreate))
+            using (var stream = new System.IO.FileStream(extPath, System.IO.FileMode.Create))
             {
                 try
                 {
@@ -116,12 +115,12 @@ public class DroidSubmitForm : ISubmitForm
         }
         catch (System.UnauthorizedAccessException ex)
         {
-            _logger.Error(Android.Util.LogPriority.Error.ToString(), "-------------------" + ex.Message.ToString());
-            return null;
+            _logger.Error(Android.Util.LogPriority.Error.ToString() + "-------------------" + ex.Message.ToString());
+            return Task.FromResult<Java.IO.File>(null);
         } catch (Java.Lang.Exception ex)
         {
-            _logger.Error(Android.Util.LogPriority.Error.ToString(), "-------------------" + ex.Message.ToString());
-            return null;
+            _logger.Error(Android.Util.LogPriority.Error.ToString() + "-------------------" + ex.Message.ToString());
+            return Task.FromResult<Java.IO.File>(null);
         }
         
     }
@@ -238,7 +237,7 @@ public class DroidSubmitForm : ISubmitForm
             var builder = new BodyBuilder();
             builder.TextBody = body;
             // The attachment is named by send time, not the stored file's name.
-            builder.Attachments.Add(localfilename + ".png", File.ReadAllBytes(png.ToString()), ContentType.Parse("image/*"));
+            builder.Attachments.Add(localfilename + ".png", File.ReadAllBytes(png.ToString()), ContentType.Parse("image/png"));
             message.Body = builder.ToMessageBody();
 
             using (var client = new MailKit.Net.Smtp.SmtpClient())

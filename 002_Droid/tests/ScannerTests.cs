@@ -51,4 +51,16 @@ public class ScannerTests : AppTest
         Assert.Single(navigation.Navigation.NavigationStack);
         Camera.Frame = null;
     }
+
+    [Fact]
+    public async Task BackingOutOfTheScannerGivesEmptyText()
+    {
+        Camera.Frame = null;
+        Task<string> scan = DependencyService.Get<IScanner>().Scan();
+
+        Assert.True(Application.Current.MainPage.SendBackButtonPressed());
+
+        Assert.Same(scan, await Task.WhenAny(scan, Task.Delay(10000)));
+        Assert.Equal("", scan.Result);
+    }
 }

@@ -32,6 +32,18 @@ public class ServiceTests : AppTest
     }
 
     [Fact]
+    public async Task CsvThatCannotBeWrittenGivesNoFile()
+    {
+        // A folder in the place of the file denies access to it.
+        foreach (DateTime time in new[] { DateTime.Now, DateTime.Now.AddSeconds(1) })
+        {
+            Directory.CreateDirectory(Path.Combine(storage, "OBVATO", "CSV", "Shop" + time.ToString("_yyMMdd_HHmmss") + ".csv"));
+        }
+
+        Assert.Null(await DependencyService.Get<ICSV>().GenerateCSV("a,b", "Shop"));
+    }
+
+    [Fact]
     public void LoggerWritesErrorAndInfoLinesTaggedOBVATO()
     {
         var logger = DependencyService.Get<ILogger>();
@@ -72,7 +84,7 @@ public class ServiceTests : AppTest
             Answer = intent =>
             {
                 asked.Add(intent);
-                return (result, result == Result.Ok ? new Intent().PutStringArrayListExtra(RecognizerIntent.ExtraResults, new List<string> { words }) : null);
+                return (result, result == Result.Ok ? new Intent().PutStringArrayListExtra(RecognizerIntent.ExtraResults, words.Length == 0 ? new List<string>() : new List<string> { words }) : null);
             }
         });
         return asked;
@@ -95,11 +107,14 @@ public class ServiceTests : AppTest
     [Theory]
     [InlineData(Result.Ok, 501, 500)]
     [InlineData(Result.Canceled, 10, 0)]
-    public async Task SpeechIsCutTo500CharactersAndEmptyWhenCancelled(Result result, int said, int expected)
+    [InlineData(Result.Ok, 0, 0)]
+    public async Task SpeechIsCutTo500CharactersAndEmptyWhenCancelledOrNotHeard(Result result, int said, int expected)
     {
         InstallRecognizer(result, new string('a', said));
 
-        Assert.Equal(new string('a', expected), await DependencyService.Get<ISpeechToText>().SpeechToText());
+        Task<string> speech = DependencyService.Get<ISpeechToText>().SpeechToText();
+        Assert.Same(speech, await Task.WhenAny(speech, Task.Delay(5000)));
+        Assert.Equal(new string('a', expected), speech.Result);
     }
 
     [Fact]

@@ -33,6 +33,18 @@ public class SubmitFormTests : AppTest
         Assert.Equal((bitmap.Width, bitmap.Height), (codec.Info.Width, codec.Info.Height));
     }
 
+    [Fact]
+    public async Task ScreenshotThatCannotBeStoredGivesNoFile()
+    {
+        // A folder in the place of the file denies access to it.
+        foreach (DateTime time in new[] { DateTime.Now, DateTime.Now.AddSeconds(1) })
+        {
+            Directory.CreateDirectory(Path.Combine(storage, "OBVATO", "Screenshot", time.ToString("yyyyMMdd_HHmmss") + ".png"));
+        }
+
+        Assert.Null(await form.StoreScreenShot(await form.CaptureScreenshot()));
+    }
+
     [Theory]
     [InlineData(Result.Ok, true)]
     [InlineData(Result.Canceled, false)]

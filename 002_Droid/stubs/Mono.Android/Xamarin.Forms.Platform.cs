@@ -70,10 +70,17 @@ namespace Xamarin.Forms.Platform.Android
     public class FormsAppCompatActivity : global::Android.App.Activity
     {
         /// <summary>
-        /// The application is already Application.Current; its pages are not drawn here.
+        /// The application is already Application.Current; its pages are not drawn here. As the
+        /// renderer does, a page pushed on the navigation page gets its Appearing event and, when
+        /// popped (also by the back button), its Disappearing event.
         /// </summary>
         protected void LoadApplication(Application application)
         {
+            if (application.MainPage is NavigationPage navigation)
+            {
+                navigation.Pushed += (sender, e) => e.Page.SendAppearing();
+                navigation.Popped += (sender, e) => e.Page.SendDisappearing();
+            }
         }
     }
 }

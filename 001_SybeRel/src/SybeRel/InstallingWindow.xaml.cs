@@ -54,8 +54,7 @@ namespace SybeRel
 
 
             // This timer does the UI updates and the closing once a second. Process.Exited is
-            // raised off the UI thread, so DoInstall and proc_Exited only move the index and set
-            // flags.
+            // raised off the UI thread, so it is handed to the dispatcher, where proc_Exited runs.
             DispatcherTimer Tick = new DispatcherTimer();
             Tick.Tick += new System.EventHandler(tmrCheckForCloseAndUpdateUI_Tick);
             Tick.Interval = new TimeSpan(0, 0, 1);
@@ -110,6 +109,7 @@ namespace SybeRel
             switch (installAction.Type)
             {
 				
+				case (InstallActionType.MSIRequiringNoRestart):
 				case (InstallActionType.MSIPassive):
 				{
 					this.InstallMSI(installAction.CommandLine, installAction.Type);
@@ -211,7 +211,7 @@ namespace SybeRel
                 {
                     Process proc = Process.Start(iexec);
                     proc.EnableRaisingEvents = true;
-                    proc.Exited += new EventHandler(this.proc_Exited);
+                    proc.Exited += (s, a) => Dispatcher.BeginInvoke(new EventHandler(this.proc_Exited), s, a);
 
                 }
                 catch
@@ -248,9 +248,10 @@ namespace SybeRel
 
             iexec.FileName = "msiexec.exe";
             iexec.Arguments = "/i " + QuoteArgument(path);
-			// /passive shows progress only and /qb shows a basic UI, both with /norestart. Full UI
-			// adds no switches, so the package's own dialogs run.
-			if (iat==InstallActionType.MSIPassive)
+			// /passive shows progress only and /qb shows a basic UI, both with /norestart; a package
+			// requiring no restart runs passive. Full UI adds no switches, so the package's own
+			// dialogs run.
+			if (iat==InstallActionType.MSIPassive || iat==InstallActionType.MSIRequiringNoRestart)
 			{
 				iexec.Arguments+=" /passive /norestart";
 			}
@@ -270,7 +271,7 @@ namespace SybeRel
                 Process proc=new Process();
                 proc.StartInfo=iexec;
                 proc.EnableRaisingEvents = true;
-                proc.Exited += new EventHandler(this.proc_Exited);
+                proc.Exited += (s, a) => Dispatcher.BeginInvoke(new EventHandler(this.proc_Exited), s, a);
 
                 proc.Start();
 			}
@@ -355,6 +356,7 @@ namespace SybeRel
 			if (Globals.Closing || Finished)
 			{
 				Logging.Log("tmrCheckForCloseAndUpdateUI_Tick: App.Closing or Finished.");
+				((DispatcherTimer)sender).Stop();
 				this.Hide();
 				this.Close();
 				

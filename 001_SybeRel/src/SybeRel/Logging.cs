@@ -17,7 +17,7 @@ namespace SybeRel
 					
 					String AppName=AppDomain.CurrentDomain.FriendlyName;
 
-                    string date = DateTime.Now.ToString("dd MMM yyyy hh:mm:ss");
+                    string date = DateTime.Now.ToString("dd MMM yyyy HH:mm:ss");
 					
 					w.WriteLine(AppName + "\t" + date + "\t" + text);
 					w.Flush();

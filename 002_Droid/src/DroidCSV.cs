@@ -22,10 +22,9 @@ public class DroidCSV : ICSV
     /// </summary>
     public Task<Java.IO.File> GenerateCSV(string text, string customer_name)
     {
-        string customer_name_input = customer_name;
         // en-US culture keeps Gregorian digits regardless of the device's Thai calendar.
         string csvTime = System.DateTime.Now.ToString("_yyMMdd_HHmmss", new System.Globalization.CultureInfo("en-US"));
-        var localfilename = customer_name_input + csvTime;
+        var localfilename = customer_name + csvTime;
         var path = Android.OS.Environment.ExternalStorageDirectory?.ToString() + Java.IO.File.Separator + "OBVATO" + Java.IO.File.Separator + "CSV";
 
         string extPath = Android.OS.Environment.ExternalStorageDirectory?.ToString() + Java.IO.File.Separator + "OBVATO" + Java.IO.File.Separator + "CSV" + Java.IO.File.Separator + localfilename + ".csv";
@@ -41,18 +40,16 @@ public class DroidCSV : ICSV
             // second.
             System.IO.File.WriteAllText(extPath, text, System.Text.Encoding.UTF8);
 
-            Task<Java.IO.File> generatedPDF = Task.FromResult(file);
-
-            return generatedPDF;
+            return Task.FromResult(file);
         }
         catch (System.UnauthorizedAccessException ex)
         {
-            _logger.Error(Android.Util.LogPriority.Error.ToString() + "-------------------" + ex.Message.ToString());
+            _logger.Error(Android.Util.LogPriority.Error.ToString() + "-------------------" + ex.Message);
             return Task.FromResult<Java.IO.File>(null);
         }
         catch (Java.Lang.Exception ex)
         {
-            _logger.Error(Android.Util.LogPriority.Error.ToString() + "-------------------" + ex.Message.ToString());
+            _logger.Error(Android.Util.LogPriority.Error.ToString() + "-------------------" + ex.Message);
             return Task.FromResult<Java.IO.File>(null);
         }
     }

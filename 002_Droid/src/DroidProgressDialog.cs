@@ -15,7 +15,7 @@ public class DroidProgressDialog : IProgressDialog
         if(status)
         {
             progress = ProgressDialog.Show(Forms.Context, title, message, true, false);
-        } else if(!(status))
+        } else
         {
             progress.Dismiss();
         }

@@ -25,29 +25,29 @@ public class DroidScanner : IScanner
     {
         var tcs = new TaskCompletionSource<string>();
 
-        var MyOverlay = new ZXingDefaultOverlay
+        var defaultOverlay = new ZXingDefaultOverlay
         {
             TopText = AppResources.LblTopTextBarcode + "\n" + 
                       AppResources.Lbl2ndTopTextBarcode,
             BottomText = AppResources.LblBottomTextBarcode
         };
-        StackLayout myFlash = new StackLayout
+        StackLayout customOverlay = new StackLayout
         {
             Padding = new Thickness(0, 5, 0, 0),
             HorizontalOptions = LayoutOptions.Center,
             VerticalOptions = LayoutOptions.FillAndExpand
         };
-        Button b = new Button { Text = AppResources.BtnFlashlight };
+        Button flashButton = new Button { Text = AppResources.BtnFlashlight };
         // Torch is toggled on the page assigned below; the button is only reachable once that page
         // is shown.
-        b.Clicked += (object s, EventArgs a) => scanPage.ToggleTorch();
-        myFlash.Children.Add(b);
-        myFlash.Children.Add(MyOverlay);
+        flashButton.Clicked += (object s, EventArgs a) => scanPage.ToggleTorch();
+        customOverlay.Children.Add(flashButton);
+        customOverlay.Children.Add(defaultOverlay);
 
         _logger.Info("Starting the barcode scanner.");
         try
         {
-            scanPage = new ZXingScannerPage(null, myFlash);
+            scanPage = new ZXingScannerPage(null, customOverlay);
             scanPage.OnScanResult += (result) =>
                                      {
                                          // Stops scanning first so further results do not call

@@ -32,9 +32,8 @@ public class DroidSpeechToText : ISpeechToText
             MainActivity mainactivity = ((MainActivity)Forms.Context);
             mainactivity.ActivityResult -= OnActivityResult;
 
-            // -1 is Result.Ok; cancel or failure completes with an empty string rather than
-            // faulting.
-            if ((int) resultCode != -1)
+            // Cancel or failure completes with an empty string rather than faulting.
+            if (resultCode != Result.Ok)
             {
                 Complete.TrySetResult("");
                 return;

@@ -44,7 +44,7 @@ public class DroidSubmitForm : ISubmitForm
             MainActivity mainactivity = ((MainActivity)Forms.Context);
             mainactivity.ActivityResult -= OnActivityResult;
 
-            if ((int)resultCode != -1)
+            if (resultCode != Result.Ok)
             {
                 Complete.TrySetResult(false);
                 return;
@@ -66,14 +66,12 @@ public class DroidSubmitForm : ISubmitForm
     public Task<Bitmap> CaptureScreenshot()
     {
         Activity activity = (Activity)Forms.Context;
-        Android.Views.View v1 = activity.Window.DecorView.RootView;
-        v1.DrawingCacheEnabled = true;
-        Bitmap bitmap = Bitmap.CreateBitmap(v1.DrawingCache);
-        v1.DrawingCacheEnabled = false;
+        Android.Views.View rootView = activity.Window.DecorView.RootView;
+        rootView.DrawingCacheEnabled = true;
+        Bitmap bitmap = Bitmap.CreateBitmap(rootView.DrawingCache);
+        rootView.DrawingCacheEnabled = false;
 
-        Task<Bitmap> bitmapresult = Task.FromResult(bitmap);
-
-        return bitmapresult;
+        return Task.FromResult(bitmap);
     }
 
     /// <summary>
@@ -108,18 +106,16 @@ public class DroidSubmitForm : ISubmitForm
                     stream.Close();
                 }
             }
-            Task<Java.IO.File> generatedPNG = Task.FromResult(file);
-
-            return generatedPNG;
+            return Task.FromResult(file);
 
         }
         catch (System.UnauthorizedAccessException ex)
         {
-            _logger.Error(Android.Util.LogPriority.Error.ToString() + "-------------------" + ex.Message.ToString());
+            _logger.Error(Android.Util.LogPriority.Error.ToString() + "-------------------" + ex.Message);
             return Task.FromResult<Java.IO.File>(null);
         } catch (Java.Lang.Exception ex)
         {
-            _logger.Error(Android.Util.LogPriority.Error.ToString() + "-------------------" + ex.Message.ToString());
+            _logger.Error(Android.Util.LogPriority.Error.ToString() + "-------------------" + ex.Message);
             return Task.FromResult<Java.IO.File>(null);
         }
         
@@ -138,7 +134,7 @@ public class DroidSubmitForm : ISubmitForm
 
         List<IParcelable> uris = new List<IParcelable>();
         Android.Net.Uri uri_from_path;
-        if ((int)Android.OS.Build.VERSION.SdkInt < 21) //If Virtual device VersionSDK < 21
+        if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.Lollipop) //If Virtual device VersionSDK < 21
         {
             uri_from_path = Android.Net.Uri.FromFile(png);
         }
@@ -178,7 +174,7 @@ public class DroidSubmitForm : ISubmitForm
 
         // If no allowed app is installed, an empty send is offered; the screenshot is not
         // attached.
-        if (allPackages.ToArray().Count() == 0)
+        if (allPackages.Count == 0)
         {
             // package not found on device 
             allPackages.Add(new Intent(Intent.ActionSend));
@@ -199,8 +195,8 @@ public class DroidSubmitForm : ISubmitForm
         else
         {
             // first app in list are preferred and will be shown last
-            Intent chooserIntent = Intent.CreateChooser((Intent)allPackages[allPackages.Count() - 1], AppResources.DialogShareScreenshot);
-            allPackages.RemoveAt(allPackages.Count() - 1);
+            Intent chooserIntent = Intent.CreateChooser((Intent)allPackages[allPackages.Count - 1], AppResources.DialogShareScreenshot);
+            allPackages.RemoveAt(allPackages.Count - 1);
             chooserIntent.PutExtra(Intent.ExtraInitialIntents, allPackages.ToArray());
             try
             {
@@ -221,9 +217,9 @@ public class DroidSubmitForm : ISubmitForm
     /// Sends the PNG by SMTP to fixed recipients; returns false on any failure. emailsmsapps and
     /// mode are unused here.
     /// </summary>
-    public async Task<bool> ShareEmailAndSMSNoAttachmentApps(List<string> emailsmsapps, int mode, Java.IO.File png, string subject, string body)
+    public Task<bool> ShareEmailAndSMSNoAttachmentApps(List<string> emailsmsapps, int mode, Java.IO.File png, string subject, string body)
     {
-        bool TF = true;
+        bool sent = true;
         try
         {
             string localfilename = System.DateTime.Now.ToString("yyyyMMdd_HHmmss", new System.Globalization.CultureInfo("en-US"));
@@ -257,12 +253,11 @@ public class DroidSubmitForm : ISubmitForm
         }
         catch (Exception ex)
         {
-            TF = false;
+            sent = false;
             Console.WriteLine("Error: " + ex.ToString());
         }
 
-        Task<bool> TFresult = Task.FromResult(TF);
-        return await TFresult;
+        return Task.FromResult(sent);
     }
 
     /// <summary>

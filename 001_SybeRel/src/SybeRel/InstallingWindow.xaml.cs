@@ -395,7 +395,7 @@ namespace SybeRel
 			// we don't know, say, whether product1 step2 will actually take less time than product2 step3, so it won't
 			// necessarily look `smooth`.
 
-			double prog = ((double)prgInstall.Maximum * (double)_InstallActionIndex) / Globals.InstallActions.Count;
+			double prog = (prgInstall.Maximum * _InstallActionIndex) / Globals.InstallActions.Count;
 
 
 

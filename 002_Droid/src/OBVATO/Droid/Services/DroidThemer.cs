@@ -10,13 +10,13 @@ namespace OBVATO.Droid.Services
 
         public DroidThemer()
         {
-            var c = Xamarin.Forms.Forms.Context.Resources.GetColor(2131034112);
+            var accent = Xamarin.Forms.Forms.Context.Resources.GetColor(Resource.Color.colorAccent);
             // Android colour channels are bytes from 0 to 255, which the integer overload of
             // FromRgba expects.
-            AccentColor = Color.FromRgba(c.R, c.G, c.B, c.A);
+            AccentColor = Color.FromRgba(accent.R, accent.G, accent.B, accent.A);
 
             // API level 21 or newer gets label scale "1.00"; older versions get "0.75".
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 LblScale = "1.00";
             }
